@@ -42,4 +42,31 @@ internal struct NativeCopyThree
 	}
 	
 }
+
+/// <summary>
+/// Native characters of an engine string (not terminated); they live as long as what holds them.
+/// </summary>
+public unsafe struct NativeString
+{
+	public char* Chars;
+	public int Length;
+}
+
+/// <summary>
+/// Native list of devices that the engine fills; refreshing the list frees what it held.
+/// </summary>
+public unsafe struct NativeDeviceList
+{
+	public ValsaFen.BTDevice* Items;
+	public uint Count;
+}
+
+/// <summary>
+/// Native list of one device's services, freed with that device's list or by its next inquiry.
+/// </summary>
+public unsafe struct NativeServiceList
+{
+	public ValsaFen.BTService* Items;
+	public uint Count;
+}
 #endregion

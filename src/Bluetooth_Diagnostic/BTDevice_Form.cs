@@ -137,6 +137,38 @@ namespace Bluetooth_Diagnostic
             Sort_Image(LV, Sorter.CurrentColumn);
         }
 
+        /// <summary>
+        /// Shows the device in the top bar and its fields in Info, and checks its service classes.
+        /// ChkLock is set last, so the boxes then stay as the device has them.
+        /// </summary>
+        unsafe protected void ShowInfo()
+        {
+            TT_Name.Text = toStr(&Dev->Name);
+            TT_Address.Text = toStr(&Dev->AddressText);
+
+            Info.Items.Add(new ListViewItem(new string[] { "Device name", TT_Name.Text }));
+            Info.Items.Add(new ListViewItem(new string[] { "Device address", TT_Address.Text }));
+            Info.Items.Add(new ListViewItem(new string[] { "Class of device", "0x" + Dev->ClassOfDevice.ToString("X6") }));
+            Info.Items.Add(new ListViewItem(new string[] { "Major device class", toStr(&Dev->MajorClass) }));
+            Info.Items.Add(new ListViewItem(new string[] { "Minor device class", toStr(&Dev->MinorClass) }));
+
+            for (int i = 0; i < COD_Services.Items.Count; i++)
+                COD_Services.SetItemChecked(i, ValsaFen.BT_Dev_HasServiceClass(Dev, i));
+            ChkLock = true;
+        }
+
+        /// <summary>
+        /// Adds a row per service: name, comment, service class UUID and port, with image 9.
+        /// </summary>
+        unsafe protected void Fill_Services(NativeServiceList* List, ListView LV)
+        {
+            for (uint i = 0; i < ValsaFen.BT_Device_GetServicesCount(List); i++)
+            {
+                ValsaFen.BTService* Serv = &List->Items[i];
+                LV.Items.Add(new ListViewItem(new string[] { toStr(&Serv->Name), toStr(&Serv->Comment), Serv->ServiceClass.ToString().ToUpper(), Serv->Port.ToString() }, 9));
+            }
+        }
+
         protected void ShowAbout()
         {
             using (About_Form ab = new About_Form())

@@ -16,7 +16,7 @@ namespace Bluetooth_Diagnostic {
 		/// Native network object supplied by the caller; this form only reads from it and never
 		/// frees it in Dispose.
 		/// </summary>
-		private unsafe BlueCiucc.BTNetwork* Net;
+		private unsafe ValsaFen.BTNetwork* Net;
 		private ColumnSorter LSorter;
 		private ColumnSorter RSorter;
 		private ToolStrip TLocal;
@@ -52,7 +52,7 @@ namespace Bluetooth_Diagnostic {
 		/// Builds the form around an existing native network. If any step throws, the finally block
 		/// disposes the half-built form before the exception leaves the constructor.
 		/// </summary>
-		public unsafe BTNetwork_Form ( BlueCiucc.BTNetwork* Network ) {
+		public unsafe BTNetwork_Form ( ValsaFen.BTNetwork* Network ) {
 			this.Net = Network;
 			bool flag1 = false;
 			try {
@@ -64,7 +64,7 @@ namespace Bluetooth_Diagnostic {
 				this.LRemote.ListViewItemSorter = ( System.Collections.IComparer ) this.RSorter;
 				// The button starts from the engine's current cache setting, so the toggle and the
 				// engine agree before the first click.
-				this.TR_Cache.Checked = Module1.so ();
+				this.TR_Cache.Checked = ValsaFen.UseLKCache;
 				flag1 = true;
 			}
 			finally {
@@ -80,10 +80,10 @@ namespace Bluetooth_Diagnostic {
 			}
 		}
 		protected unsafe string toStr ( NativeString* s ) {
-			return new string( Module1.sq ( s ) );
+			return new string( ValsaFen.GetArray ( s ) );
 		}
 		protected unsafe void ShowError () {
-			System.Windows.Forms.MessageBox.Show ( this.toStr ( Module1.rh () ), "BlueCiucc error" , MessageBoxButtons.OK , MessageBoxIcon.Hand );
+			System.Windows.Forms.MessageBox.Show ( this.toStr ( ValsaFen.GetError () ), "BlueCiucc error" , MessageBoxButtons.OK , MessageBoxIcon.Hand );
 		}
 		/// <summary>
 		/// Shows the sort arrow on the one column the sorter uses and clears the image on all the
@@ -141,8 +141,8 @@ namespace Bluetooth_Diagnostic {
 		/// list.
 		/// </summary>
 		protected unsafe void ShowDevice ( NativeDeviceList* DevList , uint DevIndex ) {
-			if ( DevIndex < Module1.uo ( DevList ) ) {
-				BTDevice_Form form1 = new BTDevice_Form ( Module1.st ( DevList , DevIndex ) );
+			if ( DevIndex < ValsaFen.BT_Net_GetDevicesCount ( DevList ) ) {
+				BTDevice_Form form1 = new BTDevice_Form ( ValsaFen.BT_Net_GetDevice ( DevList , DevIndex ) );
 				try {
 					form1.ShowDialog ( this );
 				}
@@ -151,6 +151,23 @@ namespace Bluetooth_Diagnostic {
 						form1.Dispose ();
 					}
 				}
+			}
+		}
+		/// <summary>
+		/// Adds a row per device in list order. The sorter places each row as it is added, so a
+		/// row is built whole first and keeps its place in the native list in Tag.
+		/// </summary>
+		protected unsafe void Fill_Devices ( NativeDeviceList* DevList , ListView LV ) {
+			for ( uint num1 = 0 ; num1 < ValsaFen.BT_Net_GetDevicesCount ( DevList ) ; num1++ ) {
+				ValsaFen.BTDevice* dev1 = ValsaFen.BT_Net_GetDevice ( DevList , num1 );
+				uint num2 = ValsaFen.BT_Dev_GetMajorClass ( dev1 );
+				ListViewItem item1 = new ListViewItem ( new string [] {
+					this.toStr ( &dev1->MajorClass ),
+					this.toStr ( &dev1->MinorClass ),
+					this.toStr ( &dev1->Name ),
+					this.toStr ( &dev1->AddressText )} , ( num2 >= 1 && num2 <= 6 ) ? ( int ) num2 : 0 );
+				item1.Tag = num1;
+				LV.Items.Add ( item1 );
 			}
 		}
 		protected void ShowAbout () {
@@ -385,13 +402,13 @@ namespace Bluetooth_Diagnostic {
 		/// the rows shown.
 		/// </summary>
 		private unsafe void Display_Local () {
-			this.Fill_Devices ( Module1.sm ( this.Net ) , this.LLocal );
-			uint num1 = Module1.uo ( Module1.sm ( this.Net ) );
+			this.Fill_Devices ( ValsaFen.BT_Net_GetLocalDevices ( this.Net ) , this.LLocal );
+			uint num1 = ValsaFen.BT_Net_GetDevicesCount ( ValsaFen.BT_Net_GetLocalDevices ( this.Net ) );
 			this.TL_Count.Text = num1.ToString ();
 		}
 		private unsafe void Display_Remote () {
-			this.Fill_Devices ( Module1.sn ( this.Net ) , this.LRemote );
-			uint num1 = Module1.uo ( Module1.sn ( this.Net ) );
+			this.Fill_Devices ( ValsaFen.BT_Net_GetRemoteDevices ( this.Net ) , this.LRemote );
+			uint num1 = ValsaFen.BT_Net_GetDevicesCount ( ValsaFen.BT_Net_GetRemoteDevices ( this.Net ) );
 			this.TR_Count.Text = num1.ToString ();
 		}
 		private void BTNetwork_Form_Shown ( object sender , System.EventArgs e ) {
@@ -403,7 +420,7 @@ namespace Bluetooth_Diagnostic {
 			// If Winsock is not loaded, every control stays disabled. CanClose is set back
 			// afterwards because UInterface(false) cleared it, and the window must still be able
 			// to close.
-			if ( !Module1.rg () ) {
+			if ( !ValsaFen.WinSockLoaded ) {
 				this.UInterface ( false );
 				this.CanClose = true;
 				System.Windows.Forms.MessageBox.Show ( "Winsock library was not loaded: user interface disabled!" , "Winsock error" , MessageBoxButtons.OK , MessageBoxIcon.Hand );
@@ -436,7 +453,7 @@ namespace Bluetooth_Diagnostic {
 		/// </summary>
 		private unsafe void TL_Refresh_Click ( object sender , System.EventArgs e ) {
 			this.LLocal.Items.Clear ();
-			if ( Module1.uf ( this.Net ) ) {
+			if ( ValsaFen.BT_Net_LocalDevices ( this.Net ) ) {
 				this.Display_Local ();
 			}
 			else {
@@ -467,21 +484,20 @@ namespace Bluetooth_Diagnostic {
 			}
 			flag1 = num1 != 0;
 			this.TR_Cache.Checked = flag1;
-			Module1.sp ( this.TR_Cache.Checked );
+			ValsaFen.UseLKCache = this.TR_Cache.Checked;
 		}
 		/// <summary>
-		/// FocusedItem is not checked for null here. The item index is taken as the device index,
-		/// which holds only while the rows keep the order of the native list.
+		/// FocusedItem is not checked for null here. The rows are sorted, so the device index is the
+		/// one Fill_Devices kept in the row's Tag, not the row's position.
 		/// </summary>
 		private unsafe void LLocal_DoubleClick ( object sender , System.EventArgs e ) {
-			this.ShowDevice ( Module1.sm ( this.Net ) , ( uint ) this.LLocal.FocusedItem.Index );
+			this.ShowDevice ( ValsaFen.BT_Net_GetLocalDevices ( this.Net ) , ( uint ) this.LLocal.FocusedItem.Tag );
 		}
 		/// <summary>
-		/// Same index rule as the local list: a row's position must match its place in the native
-		/// list.
+		/// Same index rule as the local list: the row's Tag is its place in the native list.
 		/// </summary>
 		private unsafe void LRemote_DoubleClick ( object sender , System.EventArgs e ) {
-			this.ShowDevice ( Module1.sn ( this.Net ) , ( uint ) this.LRemote.FocusedItem.Index );
+			this.ShowDevice ( ValsaFen.BT_Net_GetRemoteDevices ( this.Net ) , ( uint ) this.LRemote.FocusedItem.Tag );
 		}
 		private void TL_About_Click ( object sender , System.EventArgs e ) {
 			this.ShowAbout ();
@@ -491,7 +507,7 @@ namespace Bluetooth_Diagnostic {
 		/// RunWorkerCompleted on the UI thread.
 		/// </summary>
 		private unsafe void Inquiry_DoWork ( object sender , System.ComponentModel.DoWorkEventArgs e ) {
-			this.RemRet = Module1.ug ( this.Net );
+			this.RemRet = ValsaFen.BT_Net_RemoteDevices ( this.Net );
 		}
 		/// <summary>
 		/// The interface is turned back on first, so closing and the other controls work again even
