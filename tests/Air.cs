@@ -36,12 +36,7 @@ static class Air
 			Application.DoEvents();
 			Thread.Sleep(10);
 		}
-		Assert(done());
-	}
-
-	static void Assert(bool ok)
-	{
-		Xunit.Assert.True(ok, "timed out");
+		Xunit.Assert.True(done(), "timed out");
 	}
 
 	public static T Find<T>(Control form, string name) where T : Control
