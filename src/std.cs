@@ -13,7 +13,7 @@ internal struct NativeCopyOne
 {
 	[SpecialName]
 	public unsafe static void AssignFromOne(NativeCopyOne* target, NativeCopyOne* source) {
-		Bluetooth_Diagnostic.Module1.th(target, source);
+		Bluetooth_Diagnostic.NativeCopy.CopyOne(target, source);
 	}
 	
 }
@@ -25,7 +25,7 @@ internal struct NativeCopyTwo
 	/// </summary>
 	[SpecialName]
 	public unsafe static void AssignFromTwo(NativeCopyTwo* target, NativeCopyTwo* source) {
-		Bluetooth_Diagnostic.Module1.ti(target, source);
+		Bluetooth_Diagnostic.NativeCopy.CopyTwo(target, source);
 	}
 	
 }
@@ -38,7 +38,7 @@ internal struct NativeCopyThree
 	/// </summary>
 	[SpecialName]
 	public unsafe static void AssignFromThree(NativeCopyThree* target, NativeCopyThree* source) {
-		Bluetooth_Diagnostic.Module1.up(target, source);
+		Bluetooth_Diagnostic.NativeCopy.CopyThree(target, source);
 	}
 	
 }
