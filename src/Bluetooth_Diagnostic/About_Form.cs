@@ -26,15 +26,15 @@ namespace Bluetooth_Diagnostic
         /// </summary>
         public About_Form()
         {
-            bool TCF_CurrentlyProcessingException = false;
+            bool Constructed = false;
             try
             {
                 InitializeComponent();
-                TCF_CurrentlyProcessingException = true;
+                Constructed = true;
             }
             finally
             {
-                if (!TCF_CurrentlyProcessingException) base.Dispose(true);
+                if (!Constructed) base.Dispose(true);
             }
         }
 

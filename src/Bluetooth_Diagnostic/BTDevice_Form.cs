@@ -51,7 +51,7 @@ namespace Bluetooth_Diagnostic
         {
             Dev = Device;
 
-            bool TCF_CurrentlyProcessingException = false;
+            bool Constructed = false;
             try
             {
                 CanClose = true;
@@ -66,11 +66,11 @@ namespace Bluetooth_Diagnostic
                 Toolbar_Cache.Checked = ValsaFen.UseLKCache;
 
                 ShowInfo();
-                TCF_CurrentlyProcessingException = true;
+                Constructed = true;
             }
             finally
             {
-                if (!TCF_CurrentlyProcessingException) base.Dispose(true);
+                if (!Constructed) base.Dispose(true);
             }
         }
 

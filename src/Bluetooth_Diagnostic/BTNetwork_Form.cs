@@ -54,7 +54,7 @@ namespace Bluetooth_Diagnostic {
 		/// </summary>
 		public unsafe BTNetwork_Form ( ValsaFen.BTNetwork* Network ) {
 			this.Net = Network;
-			bool flag1 = false;
+			bool constructed = false;
 			try {
 				this.CanClose = true;
 				this.InitializeComponent ();
@@ -65,10 +65,10 @@ namespace Bluetooth_Diagnostic {
 				// The button starts from the engine's current cache setting, so the toggle and the
 				// engine agree before the first click.
 				this.TR_Cache.Checked = ValsaFen.UseLKCache;
-				flag1 = true;
+				constructed = true;
 			}
 			finally {
-				if ( !flag1 ) {
+				if ( !constructed ) {
 					base.Dispose ( true );
 				}
 			}
