@@ -60,8 +60,8 @@ namespace Bluetooth_Diagnostic {
 				this.InitializeComponent ();
 				this.LSorter = new ColumnSorter ();
 				this.RSorter = new ColumnSorter ();
-				this.LLocal.ListViewItemSorter = ( System.Collections.IComparer ) this.LSorter;
-				this.LRemote.ListViewItemSorter = ( System.Collections.IComparer ) this.RSorter;
+				this.LLocal.ListViewItemSorter = this.LSorter;
+				this.LRemote.ListViewItemSorter = this.RSorter;
 				// The button starts from the engine's current cache setting, so the toggle and the
 				// engine agree before the first click.
 				this.TR_Cache.Checked = ValsaFen.UseLKCache;
@@ -74,9 +74,8 @@ namespace Bluetooth_Diagnostic {
 			}
 		}
 		private void ReleaseComponents () {
-			System.ComponentModel.IContainer container1 = this.components;
-			if ( container1 != null ) {
-				container1.Dispose ();
+			if ( this.components != null ) {
+				this.components.Dispose ();
 			}
 		}
 		protected unsafe string toStr ( NativeString* s ) {
@@ -92,29 +91,21 @@ namespace Bluetooth_Diagnostic {
 		/// every header is cleared.
 		/// </summary>
 		protected void Sort_Image ( ListView LV , int SorterColumn ) {
-			int num3;
-			int num1 = ( System.Math.Abs ( SorterColumn ) - 1 );
-			int num2 = 0;
-			if ( 0 < LV.Columns.Count ) {
-				do {
-					if ( num2 == num1 ) {
-						int num4;
-						// Zero and negative values both take the descending image, but zero never
-						// reaches this branch because num1 is then -1.
-						if ( SorterColumn <= 0 ) {
-							num4 = 8;
-						}
-						else {
-							num4 = 7;
-						}
-						num3 = num4;
-						LV.Columns [ num2 ].ImageIndex = num3;
+			int column = ( System.Math.Abs ( SorterColumn ) - 1 );
+			for ( int i = 0 ; i < LV.Columns.Count ; i++ ) {
+				if ( i == column ) {
+					// Zero and negative values both take the descending image, but zero never
+					// reaches this branch because column is then -1.
+					if ( SorterColumn <= 0 ) {
+						LV.Columns [ i ].ImageIndex = 8;
 					}
 					else {
-						LV.Columns [ num2 ].ImageIndex = -1;
+						LV.Columns [ i ].ImageIndex = 7;
 					}
-					num2++;
-				} while ( num2 < LV.Columns.Count );
+				}
+				else {
+					LV.Columns [ i ].ImageIndex = -1;
+				}
 			}
 		}
 		/// <summary>
@@ -124,12 +115,12 @@ namespace Bluetooth_Diagnostic {
 		/// then -1.
 		/// </summary>
 		protected void Sort_Column ( ListView LV , ColumnSorter Sorter , int ColumnIndex ) {
-			int num1 = ( ColumnIndex + 1 );
-			if ( num1 == System.Math.Abs ( Sorter.CurrentColumn ) ) {
+			int column = ( ColumnIndex + 1 );
+			if ( column == System.Math.Abs ( Sorter.CurrentColumn ) ) {
 				Sorter.CurrentColumn = -Sorter.CurrentColumn;
 			}
 			else {
-				Sorter.CurrentColumn = num1;
+				Sorter.CurrentColumn = column;
 			}
 			// The sorter state must be updated before Sort runs, because the ListView asks the
 			// comparer during Sort.
@@ -158,16 +149,16 @@ namespace Bluetooth_Diagnostic {
 		/// row is built whole first and keeps its place in the native list in Tag.
 		/// </summary>
 		protected unsafe void Fill_Devices ( NativeDeviceList* DevList , ListView LV ) {
-			for ( uint num1 = 0 ; num1 < ValsaFen.BT_Net_GetDevicesCount ( DevList ) ; num1++ ) {
-				ValsaFen.BTDevice* dev1 = ValsaFen.BT_Net_GetDevice ( DevList , num1 );
-				uint num2 = ValsaFen.BT_Dev_GetMajorClass ( dev1 );
-				ListViewItem item1 = new ListViewItem ( new string [] {
-					this.toStr ( &dev1->MajorClass ),
-					this.toStr ( &dev1->MinorClass ),
-					this.toStr ( &dev1->Name ),
-					this.toStr ( &dev1->AddressText )} , ( num2 >= 1 && num2 <= 6 ) ? ( int ) num2 : 0 );
-				item1.Tag = num1;
-				LV.Items.Add ( item1 );
+			for ( uint i = 0 ; i < ValsaFen.BT_Net_GetDevicesCount ( DevList ) ; i++ ) {
+				ValsaFen.BTDevice* dev = ValsaFen.BT_Net_GetDevice ( DevList , i );
+				uint major = ValsaFen.BT_Dev_GetMajorClass ( dev );
+				ListViewItem item = new ListViewItem ( new string [] {
+					this.toStr ( &dev->MajorClass ),
+					this.toStr ( &dev->MinorClass ),
+					this.toStr ( &dev->Name ),
+					this.toStr ( &dev->AddressText )} , ( major >= 1 && major <= 6 ) ? ( int ) major : 0 );
+				item.Tag = i;
+				LV.Items.Add ( item );
 			}
 		}
 		protected void ShowAbout () {
@@ -403,13 +394,11 @@ namespace Bluetooth_Diagnostic {
 		/// </summary>
 		private unsafe void Display_Local () {
 			this.Fill_Devices ( ValsaFen.BT_Net_GetLocalDevices ( this.Net ) , this.LLocal );
-			uint num1 = ValsaFen.BT_Net_GetDevicesCount ( ValsaFen.BT_Net_GetLocalDevices ( this.Net ) );
-			this.TL_Count.Text = num1.ToString ();
+			this.TL_Count.Text = ValsaFen.BT_Net_GetDevicesCount ( ValsaFen.BT_Net_GetLocalDevices ( this.Net ) ).ToString ();
 		}
 		private unsafe void Display_Remote () {
 			this.Fill_Devices ( ValsaFen.BT_Net_GetRemoteDevices ( this.Net ) , this.LRemote );
-			uint num1 = ValsaFen.BT_Net_GetDevicesCount ( ValsaFen.BT_Net_GetRemoteDevices ( this.Net ) );
-			this.TR_Count.Text = num1.ToString ();
+			this.TR_Count.Text = ValsaFen.BT_Net_GetDevicesCount ( ValsaFen.BT_Net_GetRemoteDevices ( this.Net ) ).ToString ();
 		}
 		private void BTNetwork_Form_Shown ( object sender , System.EventArgs e ) {
 			this.Display_Local ();
@@ -430,16 +419,7 @@ namespace Bluetooth_Diagnostic {
 		/// Cancels any close request, including one from the title bar, while CanClose is false.
 		/// </summary>
 		private void BTNetwork_Form_FormClosing ( object sender , System.Windows.Forms.FormClosingEventArgs e ) {
-			bool flag1;
-			byte num1;
-			if ( this.CanClose == false ) {
-				num1 = ( byte ) 1;
-			}
-			else {
-				num1 = ( byte ) 0;
-			}
-			flag1 = num1 != 0;
-			e.Cancel = flag1;
+			e.Cancel = !this.CanClose;
 		}
 		private void LLocal_ColumnClick ( object sender , System.Windows.Forms.ColumnClickEventArgs e ) {
 			this.Sort_Column ( this.LLocal , this.LSorter , e.Column );
@@ -474,16 +454,7 @@ namespace Bluetooth_Diagnostic {
 		/// inquiry uses it.
 		/// </summary>
 		private void TR_Cache_Click ( object sender , System.EventArgs e ) {
-			bool flag1;
-			byte num1;
-			if ( this.TR_Cache.Checked == false ) {
-				num1 = ( byte ) 1;
-			}
-			else {
-				num1 = ( byte ) 0;
-			}
-			flag1 = num1 != 0;
-			this.TR_Cache.Checked = flag1;
+			this.TR_Cache.Checked = !this.TR_Cache.Checked;
 			ValsaFen.UseLKCache = this.TR_Cache.Checked;
 		}
 		/// <summary>
