@@ -187,11 +187,7 @@ namespace Bluetooth_Diagnostic
         //Do not modify it using the code editor.
         private void InitializeComponent()
         {
-            System.Windows.Forms.ColumnHeader[] tmp_1;
-            System.Windows.Forms.ToolStripItem[] tmp_0;
             this.components = new System.ComponentModel.Container();
-            object[] tmp_2;
-            System.Windows.Forms.ColumnHeader[] tmp_3;
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BTDevice_Form));
             this.TopTool = new System.Windows.Forms.ToolStrip();
             this.TT_Space = new System.Windows.Forms.ToolStripLabel();
@@ -227,13 +223,12 @@ namespace Bluetooth_Diagnostic
             // 
             // TopTool
             // 
-            tmp_0 = new System.Windows.Forms.ToolStripItem[5];
-            tmp_0[0] = this.TT_Space;
-            tmp_0[1] = this.TT_Name;
-            tmp_0[2] = this.TT_Address;
-            tmp_0[3] = this.TT_Separator1;
-            tmp_0[4] = this.TT_About;
-            this.TopTool.Items.AddRange(tmp_0);
+            this.TopTool.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+                this.TT_Space,
+                this.TT_Name,
+                this.TT_Address,
+                this.TT_Separator1,
+                this.TT_About});
             this.TopTool.Location = new System.Drawing.Point(0, 0);
             this.TopTool.Name = "TopTool";
             this.TopTool.Size = new System.Drawing.Size(532, 25);
@@ -284,10 +279,9 @@ namespace Bluetooth_Diagnostic
             // 
             // Info
             // 
-            tmp_1 = new System.Windows.Forms.ColumnHeader[2];
-            tmp_1[0] = this.Info_Col0;
-            tmp_1[1] = this.Info_Col1;
-            this.Info.Columns.AddRange(tmp_1);
+            this.Info.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+                this.Info_Col0,
+                this.Info_Col1});
             this.Info.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Info.FullRowSelect = true;
             this.Info.GridLines = true;
@@ -313,17 +307,16 @@ namespace Bluetooth_Diagnostic
             // 
             this.COD_Services.Dock = System.Windows.Forms.DockStyle.Right;
             this.COD_Services.FormattingEnabled = true;
-            tmp_2 = new object[9];
-            tmp_2[0] = "Limited discover";
-            tmp_2[1] = "Positioning (localisation)";
-            tmp_2[2] = "Networking";
-            tmp_2[3] = "Rendering (printing, speakers)";
-            tmp_2[4] = "Capturing (scanner, microphone)";
-            tmp_2[5] = "Object transfer";
-            tmp_2[6] = "Audio";
-            tmp_2[7] = "Telephony";
-            tmp_2[8] = "Information";
-            this.COD_Services.Items.AddRange(tmp_2);
+            this.COD_Services.Items.AddRange(new object[] {
+                "Limited discover",
+                "Positioning (localisation)",
+                "Networking",
+                "Rendering (printing, speakers)",
+                "Capturing (scanner, microphone)",
+                "Object transfer",
+                "Audio",
+                "Telephony",
+                "Information"});
             this.COD_Services.Location = new System.Drawing.Point(325, 0);
             this.COD_Services.Name = "COD_Services";
             this.COD_Services.Size = new System.Drawing.Size(207, 139);
@@ -333,15 +326,14 @@ namespace Bluetooth_Diagnostic
             // 
             // Toolbar
             // 
-            tmp_0 = new System.Windows.Forms.ToolStripItem[7];
-            tmp_0[0] = this.Toolbar_Label;
-            tmp_0[1] = this.Toolbar_Count;
-            tmp_0[2] = this.Toolbar_Separator1;
-            tmp_0[3] = this.Toolbar_Refresh;
-            tmp_0[4] = this.Toolbar_Separator2;
-            tmp_0[5] = this.Toolbar_Cache;
-            tmp_0[6] = this.Toolbar_Progress;
-            this.Toolbar.Items.AddRange(tmp_0);
+            this.Toolbar.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+                this.Toolbar_Label,
+                this.Toolbar_Count,
+                this.Toolbar_Separator1,
+                this.Toolbar_Refresh,
+                this.Toolbar_Separator2,
+                this.Toolbar_Cache,
+                this.Toolbar_Progress});
             this.Toolbar.Location = new System.Drawing.Point(0, 164);
             this.Toolbar.Name = "Toolbar";
             this.Toolbar.Size = new System.Drawing.Size(532, 25);
@@ -400,12 +392,11 @@ namespace Bluetooth_Diagnostic
             // 
             // Services
             // 
-            tmp_3 = new System.Windows.Forms.ColumnHeader[4];
-            tmp_3[0] = this.Col0;
-            tmp_3[1] = this.Col1;
-            tmp_3[2] = this.Col2;
-            tmp_3[3] = this.Col3;
-            this.Services.Columns.AddRange(tmp_3);
+            this.Services.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+                this.Col0,
+                this.Col1,
+                this.Col2,
+                this.Col3});
             this.Services.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Services.FullRowSelect = true;
             this.Services.GridLines = true;
