@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Bluetooth_Diagnostic;
 using Xunit;
 
-public unsafe class JobTests
+public unsafe class FormTests
 {
 	static void RunProgram(Action<BTNetwork_Form> check)
 	{
